@@ -87,7 +87,7 @@ public class MocXichPref : MonoBehaviour
     /// Sets up erase callbacks like UpdateDayNoiByIndex does, but without resetting the flag or
     /// watching the rope's end object.
     /// </summary>
-    public void UpdateErasableChildren(int index)
+    public void UpdateErasableChildren(int index = 0)
     {
         if (index >= dayNoiArray.Length || dayNoiArray[index] == null)
         {

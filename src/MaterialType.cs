@@ -1,0 +1,7 @@
+/// <summary>
+/// Whether the player can erase a piece.
+/// </summary>
+public enum MaterialType {
+    NONE_ERASE,
+    ERASABLE
+}
