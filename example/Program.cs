@@ -103,7 +103,7 @@ public static class Program
         UIEventListener tap = manager.transform.FindChild("UI Root").GetChild(2).GetComponent<UIEventListener>();
         tap.onClick(tap.gameObject);
         Engine.Step(30);
-        Debug.Log(string.Format("TutorialObject: time scale {0} while shown, {1} after the tap; hints left: {2}", pausedScale,
-            Time.timeScale, manager.transform.FindChild("UI Root").childCount - 1));
+        Debug.Log(string.Format("TutorialObject: time scale {0} while shown, {1} after the tap; hint gone: {2}", pausedScale,
+            Time.timeScale, tap == null));
     }
 }
