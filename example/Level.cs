@@ -99,6 +99,22 @@ public static class Level
     }
 
     /// <summary>
+    /// An elevator three tiles wide that rides 2 up at one unit a second, half a second after the
+    /// character steps on.
+    /// </summary>
+    public static ThangMay Elevator(Vector3 position)
+    {
+        ThangMay lift = Piece<ThangMay>("ThangMay", position);
+        lift.size = 3;
+        lift.speed = 1f;
+        lift.direction = 1;
+        lift.distance = 2f;
+        lift.delayTime = 0.5f;
+        lift.Create();
+        return lift;
+    }
+
+    /// <summary>
     /// A zombie with its body, collider and model child, its feet at position.
     /// </summary>
     public static Zombie Zombie(Vector3 position)

@@ -24,14 +24,9 @@ public static class Program
         hook.material = MaterialType.ERASABLE;
         SoiDay rope = Level.Piece<SoiDay>("SoiDay", anchor.position);
         rope.length = 1.6f;
-        ThangMay lift = Level.Piece<ThangMay>("ThangMay", new Vector3(2f, -3f));
-        lift.size = 3;
-        lift.speed = 1f;
-        lift.direction = 1;
-        lift.distance = 2f;
-        lift.delayTime = 0.5f;
-        foreach (GameObjectBase piece in new GameObjectBase[] { floor, spikes, pad, hook, lift })
+        foreach (GameObjectBase piece in new GameObjectBase[] { floor, spikes, pad, hook })
             piece.Create();
+        ThangMay lift = Level.Elevator(new Vector3(2f, -3f));
         rope.connectObject1 = anchor.gameObject;
         rope.connectObject2 = hook.transform.GetChild(0).gameObject;
         rope.Create();

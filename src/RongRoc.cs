@@ -178,6 +178,9 @@ public class RongRoc : MonoBehaviour {
 
 		lengthMax [0] = soiDay1.length + soiDay2.length;
 		lengthMax [1] = soiDay1.length + soiDay2.length;
+		// The middle rope is built by the level editor, not here, so its tiles get the handler now.
+		foreach (ErasableObject tile in soiDayMiddle.GetComponentsInChildren<ErasableObject>())
+			tile.OnErase += OnBreakDayMid;
 	}
 
 	/// <summary>

@@ -3,23 +3,11 @@ using Xunit;
 
 public class ElevatorTests
 {
-    static ThangMay Elevator()
-    {
-        ThangMay lift = Level.Piece<ThangMay>("ThangMay", new Vector3(1f, -2f));
-        lift.size = 3;
-        lift.speed = 1f;
-        lift.direction = 1;
-        lift.distance = 2f;
-        lift.delayTime = 0.5f;
-        lift.Create();
-        return lift;
-    }
-
     [Fact]
     public void ElevatorIsBuiltOnceWithItsBarTriggerAndMotion()
     {
         Level.Create();
-        ThangMay lift = Elevator();
+        ThangMay lift = Level.Elevator(new Vector3(1f, -2f));
         lift.Create();
 
         ThanhNgang bar = Assert.Single(lift.GetComponents<ThanhNgang>());
@@ -45,7 +33,7 @@ public class ElevatorTests
     public void ElevatorRidesUpWhenTheCharacterStepsOn()
     {
         GameManager manager = Level.Create();
-        ThangMay lift = Elevator();
+        ThangMay lift = Level.Elevator(new Vector3(1f, -2f));
         Engine.Step();
         float start = lift.transform.position.y;
 

@@ -152,6 +152,10 @@ public class RopeTests
         Scene.Near(length2 - 0.4f, pulley.soiDay2.length);
         Scene.Near(head1 - 0.5f, pulley.dauRongRoc1.transform.position.y);
         Scene.Near(head2 + 0.4f, pulley.dauRongRoc2.transform.position.y);
+
+        pulley.soiDayMiddle.transform.GetChild(0).GetComponent<ErasableObject>().Erase();
+        Engine.Step(5);
+        Scene.Near(length1 + 0.4f, pulley.soiDay1.length);
     }
 
     [Fact]

@@ -93,13 +93,18 @@ public class TutorialTests
         Assert.Null(Hint(manager));
     }
 
-    static TutorialObject Hinted(Vector3 position, string tutorialID = "TutorialHint")
+    // A hint over a target at position, or over a group when one is given.
+    static TutorialObject Hinted(Vector3 position, string tutorialID = "TutorialHint", Transform groupTarget = null)
     {
         TutorialObject hint = Level.Piece<TutorialObject>("TutorialObject", Vector3.zero);
         hint.tutorialID = tutorialID;
         hint.tutorialOffset = Vector3.up;
-        hint.target = new GameObject("Target").transform;
-        hint.target.position = position;
+        hint.groupTarget = groupTarget;
+        if (groupTarget == null)
+        {
+            hint.target = new GameObject("Target").transform;
+            hint.target.position = position;
+        }
         Engine.Step(30);
         return hint;
     }
@@ -131,12 +136,9 @@ public class TutorialTests
     public void TutorialObjectDismissals()
     {
         GameManager manager = Level.Create();
-        TutorialObject hint = Level.Piece<TutorialObject>("TutorialObject", Vector3.zero);
-        hint.tutorialID = "TutorialHint";
-        hint.groupTarget = new GameObject("Group").transform;
         ErasableObject erasable = Level.Piece<ErasableObject>("Erasable", Vector3.zero);
-        erasable.transform.parent = hint.groupTarget;
-        Engine.Step(30);
+        erasable.transform.parent = new GameObject("Group").transform;
+        TutorialObject hint = Hinted(Vector3.zero, "TutorialHint", erasable.transform.parent);
         Assert.Equal(0f, Time.timeScale);
         erasable.Erase();
         Assert.Equal(1f, Time.timeScale);
