@@ -76,9 +76,8 @@ namespace UnityEngine
 
         public T GetComponentInParent<T>() where T : Component
         {
-            for (Transform t = transform; !(t is null); t = t.parent)
-                if (t.GetComponent<T>() != null) return t.GetComponent<T>();
-            return null;
+            T found = GetComponent<T>();
+            return found != null || transform.parent is null ? found : transform.parent.GetComponentInParent<T>();
         }
 
         // Calls the method, private too, on each behaviour of the object.

@@ -38,8 +38,10 @@ namespace UnityEngine
             get
             {
                 foreach (GameObject go in Engine.scene)
-                    if (go.tag == "MainCamera" && go.activeInHierarchy && go.GetComponent<Camera>() != null && go.GetComponent<Camera>().enabled)
-                        return go.GetComponent<Camera>();
+                {
+                    Camera camera = go.GetComponent<Camera>();
+                    if (go.tag == "MainCamera" && go.activeInHierarchy && camera != null && camera.enabled) return camera;
+                }
                 return null;
             }
         }
