@@ -67,12 +67,11 @@ public class TweenAlpha : UITweener
     protected override void OnUpdate(float factor)
     {
         float alpha = from + (to - from) * factor;
-        if (GetComponent<UILabel>() != null) GetComponent<UILabel>().alpha = alpha;
-        else if (GetComponent<UIPanel>() != null) GetComponent<UIPanel>().alpha = alpha;
-        else if (GetComponent<SpriteRenderer>() != null)
-        {
-            Color c = GetComponent<SpriteRenderer>().color;
-            GetComponent<SpriteRenderer>().color = new Color(c.r, c.g, c.b, alpha);
-        }
+        UILabel label = GetComponent<UILabel>();
+        UIPanel panel = GetComponent<UIPanel>();
+        SpriteRenderer sprite = GetComponent<SpriteRenderer>();
+        if (label != null) label.alpha = alpha;
+        else if (panel != null) panel.alpha = alpha;
+        else if (sprite != null) sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, alpha);
     }
 }
