@@ -132,8 +132,8 @@ public class DauRongRoc : MonoBehaviour
         }
         // For example, 1.0 / 0.3 floors to 3 tiles.
         int suggestRemainCount = Mathf.FloorToInt(remain / 0.3f);
-        // Only one tile is removed per call, so a large change needs repeated calls.
-        if (suggestRemainCount != remainRopeTiles.Count)
+        // Tiles beyond the suggested count are removed; a longer rope keeps the tiles it has.
+        while (suggestRemainCount < remainRopeTiles.Count)
         {
             int removingIndex = remainRopeTiles.Count - 1;
 			RopeTile tile = remainRopeTiles [removingIndex];
@@ -148,7 +148,7 @@ public class DauRongRoc : MonoBehaviour
             return;
         }
         // Spreads the length evenly: 1.0 over 3 tiles gives joints of about 0.333.
-        float ayyy = remain / suggestRemainCount;
+        float ayyy = remain / remainRopeTiles.Count;
 
         foreach (RopeTile ropeTile in remainRopeTiles)
         {

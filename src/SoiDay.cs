@@ -77,7 +77,9 @@ public class SoiDay : GameObjectBase {
 		HingeJoint2D joint =  objTile.GetComponent<HingeJoint2D>();
 		joint.connectedBody = connectBody;
 		joint.anchor = new Vector2(0, tileLength);
-		objTile.GetComponent<RopeTile>().toObject = connectBody.gameObject;
+		// The first tile has no body to hang from when connectObject1 has no Rigidbody2D.
+		if (connectBody != null)
+			objTile.GetComponent<RopeTile>().toObject = connectBody.gameObject;
 		return objTile.GetComponent<Rigidbody2D>();
 	}
 

@@ -145,6 +145,9 @@ public class TutorialObject : MonoBehaviour {
             unpaused = true;
             Time.timeScale = 1f;
         }
+        // No hint was shown: its target went first or its prefab is missing.
+        if (tutorialObj == null)
+            return;
         // The pulsing tween is removed so it does not fight the fade-out.
         DestroyImmediate(twLabel);
         TweenAlpha tween_a = NGUITools.AddMissingComponent<TweenAlpha>(tutorialObj.GetComponentInChildren<UILabel>().gameObject);

@@ -43,6 +43,10 @@ public class RopeTests
         }
         Assert.Single(to.GetComponents<HingeJoint2D>());
         Assert.Same(previous, to.GetComponent<HingeJoint2D>().connectedBody);
+
+        rope = Rope(new GameObject("Wall"), to, 0.6f);
+        Assert.Equal(2, rope.transform.childCount);
+        Assert.Null(rope.transform.GetChild(0).GetComponent<HingeJoint2D>().connectedBody);
     }
 
     [Fact]
@@ -174,7 +178,7 @@ public class RopeTests
 
         Engine.Step();
         Scene.Near(length2 + 0.06f, pulley.soiDay2.length);
-        Assert.Equal(1, pulley.soiDay1.transform.childCount);
+        Assert.Equal(0, pulley.soiDay1.transform.childCount);
 
         MocXichPref hook2 = pulley.dauRongRoc2.connectedItems[0].GetComponent<MocXichPref>();
         while (!hook2.GetComponent<Collider2D>().isTrigger && pulley.soiDay2.length < 5f)
@@ -212,9 +216,12 @@ public class RopeTests
         head.SetRemainLength(-1f);
         Assert.Equal(3, head.remainRopeTiles.Count);
         head.SetRemainLength(0.35f);
-        Assert.Equal(2, head.remainRopeTiles.Count);
+        Assert.Equal(1, head.remainRopeTiles.Count);
         Scene.Near(0.35f, tiles[0].GetComponent<DistanceJoint2D>().distance);
         Engine.Step();
-        Assert.True(tiles[2] == null);
+        Assert.True(tiles[1] == null && tiles[2] == null);
+        head.SetRemainLength(0.9f);
+        Assert.Equal(1, head.remainRopeTiles.Count);
+        Scene.Near(0.9f, tiles[0].GetComponent<DistanceJoint2D>().distance);
     }
 }

@@ -155,5 +155,11 @@ public class TutorialTests
         string log = Scene.Logged(() => Hinted(Vector3.zero, "NoSuchHint"));
         Assert.Contains("missing tutorial ID", log);
         Assert.Null(Hint(manager));
+
+        Level.Create();
+        hint = Hinted(new Vector3(4f, 0f));
+        Object.Destroy(hint.target.gameObject);
+        Engine.Step(2);
+        Assert.Equal(1f, Time.timeScale);
     }
 }
