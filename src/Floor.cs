@@ -14,7 +14,7 @@ public class Floor : GameObjectBase {
 
 		for(int i = 0; i < width; i++){
 			for(int j = 0; j < height; j++){
-				GameObject floorTile = (GameObject)Instantiate(tilePref);
+				GameObject floorTile = Instantiate(tilePref);
 				floorTile.transform.parent = transform;
 				BoxCollider2D boxCollider = floorTile.GetComponent<BoxCollider2D>();
 				// The half-size offset puts the tile's top left corner at the origin; each further

@@ -10,7 +10,7 @@ public class LoXo : GameObjectBase {
         base.Create();
         tilePref = Resources.Load("ObjectTiles/LoXo") as GameObject;
 
-		GameObject platform = (GameObject) Instantiate(tilePref);
+		GameObject platform = Instantiate(tilePref);
 		platform.transform.parent = transform;
 		platform.transform.localScale = Vector3.one;
 		platform.transform.localPosition = Vector3.zero;

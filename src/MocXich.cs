@@ -13,7 +13,7 @@ public class MocXich : GameObjectBase {
         base.Create();
         tilePref = Resources.Load("ObjectTiles/MocXichPref") as GameObject;
 
-		GameObject mocXich = (GameObject) Instantiate(tilePref);
+		GameObject mocXich = Instantiate(tilePref);
 		mocXich.transform.parent = transform;
 		mocXich.transform.localPosition = Vector3.zero;
 		mocXich.transform.localScale = Vector3.one;

@@ -71,7 +71,7 @@ public class SoiDay : GameObjectBase {
 		// Tiles are spread evenly along the straight line between the two ends, whatever the
 		// length is set to.
 		Vector3 tileDir = (connectObject2.transform.position - connectObject1.transform.position).normalized * distance/tileCount;
-		GameObject objTile = (GameObject)GameObject.Instantiate(tilePref);
+		GameObject objTile = GameObject.Instantiate(tilePref);
 		objTile.transform.parent = transform;
 		objTile.transform.localPosition = tileDir * (index + 1);
 		HingeJoint2D joint =  objTile.GetComponent<HingeJoint2D>();

@@ -83,7 +83,7 @@ public class SoiDayFixedLength : GameObjectBase {
 	{
 		float distance = Vector3.Distance(connectObject2.transform.position, connectObject1.transform.position);
 		Vector3 tileDir = (connectObject2.transform.position - connectObject1.transform.position).normalized * distance/tileCount;
-		GameObject objTile = (GameObject)GameObject.Instantiate(tilePref);
+		GameObject objTile = GameObject.Instantiate(tilePref);
 		objTile.transform.parent = transform;
 		objTile.transform.localPosition = tileDir * (index + 1);
 

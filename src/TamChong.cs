@@ -11,7 +11,7 @@ public class TamChong : GameObjectBase {
 
 		tilePref = Resources.Load ("ObjectTiles/TamChongTile") as GameObject;
 		for (int i = 0; i < size; i++) {
-			GameObject newTile = (GameObject)GameObject.Instantiate (tilePref);
+			GameObject newTile = GameObject.Instantiate (tilePref);
 			newTile.transform.parent = transform;
 			BoxCollider2D col = newTile.GetComponent<BoxCollider2D>();
 			// Tile i is centred at (w/2 + w*i, -h/2), so its top-left corner starts at w*i on the

@@ -21,7 +21,7 @@ public class ThanhNgang : GameObjectBase {
         bar.AddComponent<Rigidbody2D>().isKinematic = fixPosition;
         for (int i = 0; i < size; i++)
         {
-            GameObject tile = (GameObject)Instantiate(tilePref);
+            GameObject tile = Instantiate(tilePref);
             tile.transform.parent = bar.transform;
             BoxCollider2D col = tile.GetComponent<BoxCollider2D>();
             tile.transform.localPosition = new Vector3(col.size.x / 2, -col.size.y / 2) + Vector3.right * col.size.x * i;
