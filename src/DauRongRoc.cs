@@ -148,13 +148,13 @@ public class DauRongRoc : MonoBehaviour
             return;
         }
         // Spreads the length evenly: 1.0 over 3 tiles gives joints of about 0.333.
-        float ayyy = remain / remainRopeTiles.Count;
+        float tileDistance = remain / remainRopeTiles.Count;
 
         foreach (RopeTile ropeTile in remainRopeTiles)
         {
             if (ropeTile.GetComponent<DistanceJoint2D>() != null)
             {
-                ropeTile.GetComponent<DistanceJoint2D>().distance = ayyy;
+                ropeTile.GetComponent<DistanceJoint2D>().distance = tileDistance;
             }
 
         }

@@ -55,13 +55,13 @@ public class RongRoc : MonoBehaviour {
 	{
 		Sprite sprTrucRR = GameManager.GetSprite ("truc_rongroc");
 
-		foreach(SpriteRenderer dd in transStack1_Side.parent.GetComponentsInChildren<SpriteRenderer>())
+		foreach(SpriteRenderer oldRenderer in transStack1_Side.parent.GetComponentsInChildren<SpriteRenderer>())
 		{
-			GameObject.Destroy (dd);
+			GameObject.Destroy (oldRenderer);
 		}
-		foreach(SpriteRenderer dd in transStack2_Side.parent.GetComponentsInChildren<SpriteRenderer>())
+		foreach(SpriteRenderer oldRenderer in transStack2_Side.parent.GetComponentsInChildren<SpriteRenderer>())
 		{
-			GameObject.Destroy (dd);
+			GameObject.Destroy (oldRenderer);
 		}
 		if (dauRongRoc1.GetComponent<SpriteRenderer> () != null) {
 			GameObject.Destroy (dauRongRoc1.GetComponent<SpriteRenderer> ());
@@ -126,12 +126,12 @@ public class RongRoc : MonoBehaviour {
 		thanhnoi.transform.parent = transform;
 		BoxCollider2D col2Thanhnoi = NGUITools.AddMissingComponent<BoxCollider2D> (thanhnoi);
 		col2Thanhnoi.size = new Vector2(0.01f, 0.25f);
-		float lengthMath = Vector3.Distance (transStack1_Mid.position, transStack2_Mid.position);
+		float stackDistance = Vector3.Distance (transStack1_Mid.position, transStack2_Mid.position);
 		// Scaled by 100 because the collider width is 0.01; the 1.25 is taken off so the bar stops
 		// short of both wheels. For example, stacks 3.25 apart give an X scale of 200.
-		thanhnoi.transform.localScale = new Vector3 ((lengthMath - 1.25f) * 100, 1, 1);
+		thanhnoi.transform.localScale = new Vector3 ((stackDistance - 1.25f) * 100, 1, 1);
 		// Centred halfway between the stacks and raised 0.25.
-		thanhnoi.transform.localPosition = transStack1_Side.parent.localPosition + new Vector3 (lengthMath / 2.0f, 0.25f, 0);
+		thanhnoi.transform.localPosition = transStack1_Side.parent.localPosition + new Vector3 (stackDistance / 2.0f, 0.25f, 0);
 		SpriteRenderer sprThanhnoi = thanhnoi.AddComponent<SpriteRenderer> ();
 		sprThanhnoi.sprite = Resources.Load<Sprite>("Sprites/_diemnoi_rongroc");
 		sprThanhnoi.sortingOrder = 1;

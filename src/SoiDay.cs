@@ -10,7 +10,7 @@ public class SoiDay : GameObjectBase {
 	public float length;
 	public GameObject connectObject1;
 	public GameObject connectObject2;
-	GameObject connetingObject;
+	GameObject connectingObject;
 	Rigidbody2D connectBody;
 	public HingeJoint2D lastJoint;
 	float tileLength = 0.3f;
@@ -54,7 +54,7 @@ public class SoiDay : GameObjectBase {
 		tileCount = Mathf.FloorToInt (length / tileLength);
 		
 		connectBody = connectObject1.GetComponent<Rigidbody2D> ();
-		connetingObject = connectObject1;
+		connectingObject = connectObject1;
 		transform.position = connectObject1.transform.position;
 		for (int index = 0; index < tileCount; index++)
 		{

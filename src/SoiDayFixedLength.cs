@@ -10,7 +10,7 @@ public class SoiDayFixedLength : GameObjectBase {
 	public float length;
 	public GameObject connectObject1;
 	public GameObject connectObject2;
-	GameObject connetingObject;
+	GameObject connectingObject;
 	Rigidbody2D connectBody;
 	public DistanceJoint2D lastJoint;
 	float tileLength = 0.3f;
@@ -45,7 +45,7 @@ public class SoiDayFixedLength : GameObjectBase {
 		float crTileLength = length / tileCount;
 		
 		connectBody = connectObject1.GetComponent<Rigidbody2D> ();
-		connetingObject = connectObject1;
+		connectingObject = connectObject1;
 		transform.position = connectObject1.transform.position;
 		for (int index = 0; index < tileCount; index++)
 		{

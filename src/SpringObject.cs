@@ -31,19 +31,19 @@ public class SpringObject : MonoBehaviour {
         distanceTopBottom = top.transform.localPosition.y - bottomObj.transform.localPosition.y;
         
       
-        var ChanLoXo_prefab = Resources.Load<GameObject>("ObjectTiles/ChanLoXo");
-        ChanLoXo = Instantiate(ChanLoXo_prefab);
+        var chanLoXoPref = Resources.Load<GameObject>("ObjectTiles/ChanLoXo");
+        ChanLoXo = Instantiate(chanLoXoPref);
         ChanLoXo.transform.parent = top.transform.parent;
         ChanLoXo.transform.localPosition = Vector3.zero;
         // The y-scale of ChanLoXo follows the top's local y. FixedUpdate keeps it in sync.
         ChanLoXo.transform.localScale = new Vector3(1f, top.transform.localPosition.y, 1f);
 
 
-        var center_spr = centerObj.GetComponent<BoxCollider2D>();
-        if (center_spr != null)
+        var centerCollider = centerObj.GetComponent<BoxCollider2D>();
+        if (centerCollider != null)
         {
-            center_spr.size = new Vector2(0.6f, 0.6f);
-            center_spr.offset = new Vector2(center_spr.offset.x, -0.1f);
+            centerCollider.size = new Vector2(0.6f, 0.6f);
+            centerCollider.offset = new Vector2(centerCollider.offset.x, -0.1f);
 
         }
     }

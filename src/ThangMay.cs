@@ -13,11 +13,11 @@ public class ThangMay : GameObjectBase {
 	{
 		base.Create ();
 		// Reuses existing components, so running Create again does not stack duplicates.
-		ThanhNgang nganh = this.GetComponent<ThanhNgang>() == null ? this.gameObject.AddComponent<ThanhNgang> ():this.GetComponent<ThanhNgang>();
-		nganh.size = size;
-		nganh.material = MaterialType.NONE_ERASE;
-		nganh.fixPosition = true;
-		nganh.Create ();
+		ThanhNgang thanhNgang = this.GetComponent<ThanhNgang>() == null ? this.gameObject.AddComponent<ThanhNgang> ():this.GetComponent<ThanhNgang>();
+		thanhNgang.size = size;
+		thanhNgang.material = MaterialType.NONE_ERASE;
+		thanhNgang.fixPosition = true;
+		thanhNgang.Create ();
 
 		BoxCollider2D col = GetComponent<BoxCollider2D>() == null ? this.gameObject.AddComponent<BoxCollider2D>():this.GetComponent<BoxCollider2D>();
 		// The trigger is 0.3 narrower than the platform and centred on its width.

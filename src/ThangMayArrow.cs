@@ -30,18 +30,18 @@ public class ThangMayArrow : MonoBehaviour {
         float duratorPart = 0.8f / size;
         for (int i = 0; i < size; i++)
         {
-            var arrow_pref = GameObject.Instantiate(tileArrow);
-            arrow_pref.transform.parent = transform;
-            arrow_pref.transform.localPosition = new Vector3(0f, i * height, 0f);
-            var the_sprite = arrow_pref.GetComponent<SpriteRenderer>();
+            var arrow = GameObject.Instantiate(tileArrow);
+            arrow.transform.parent = transform;
+            arrow.transform.localPosition = new Vector3(0f, i * height, 0f);
+            var arrowSprite = arrow.GetComponent<SpriteRenderer>();
             // Starts fully transparent so the TweenAlpha reveals it.
-            the_sprite.color = new Color(1f, 1f, 1f, 0f);
-            spriteLists.Add(the_sprite);
-            var tween_script = arrow_pref.GetComponent<TweenAlpha>();
+            arrowSprite.color = new Color(1f, 1f, 1f, 0f);
+            spriteLists.Add(arrowSprite);
+            var arrowTween = arrow.GetComponent<TweenAlpha>();
             // Each arrow starts 0.25 s after the one below it.
-            tween_script.delay = i * 0.25f;
-            tween_script.PlayForward();
-            tweenLists.Add(tween_script);
+            arrowTween.delay = i * 0.25f;
+            arrowTween.PlayForward();
+            tweenLists.Add(arrowTween);
         }
     }
 

@@ -17,15 +17,15 @@ public class TutorialBox : MonoBehaviour {
         // Once inactive, Update runs only after something reactivates this object.
         this.gameObject.SetActive(false);
         
-        var ersaModels = erasableObjGroup.GetComponentsInChildren<ErasableObject>();
-        foreach (var ersaModel in ersaModels)
+        var erasableObjects = erasableObjGroup.GetComponentsInChildren<ErasableObject>();
+        foreach (var erasableObject in erasableObjects)
         {
-            if (ersaModel.OnErase == null)
+            if (erasableObject.OnErase == null)
             {
-                ersaModel.OnErase += () => { };
+                erasableObject.OnErase += () => { };
             }
             // Erasing any ErasableObject under erasableObjGroup fades the hint out.
-            ersaModel.OnErase += () => {
+            erasableObject.OnErase += () => {
                 DisappearBox();
             };
         }

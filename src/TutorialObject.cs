@@ -56,10 +56,10 @@ public class TutorialObject : MonoBehaviour {
         {
             // Position is sampled once. The hint does not follow a target that moves later.
             targetPos = groupTarget.position;
-            var ersaObjs = groupTarget.GetComponentsInChildren<ErasableObject>();
-            foreach (var ersaObj in ersaObjs)
+            var erasableObjects = groupTarget.GetComponentsInChildren<ErasableObject>();
+            foreach (var erasableObject in erasableObjects)
             {
-                ersaObj.OnErase += () =>
+                erasableObject.OnErase += () =>
                 {
                     DisappearTut();
                 };
@@ -100,10 +100,10 @@ public class TutorialObject : MonoBehaviour {
         {
             if (target != null || groupTarget != null)
             {
-                var fornt = target != null ? target : groupTarget;
+                var shownTarget = target != null ? target : groupTarget;
                 // On a 1920-pixel-wide screen, the hint appears once the target's screen x is
                 // below 1280.
-                if (Camera.main.WorldToScreenPoint(fornt.position).x < Screen.width / 3f * 2)
+                if (Camera.main.WorldToScreenPoint(shownTarget.position).x < Screen.width / 3f * 2)
                 {
                     InitTutorial();
                 }

@@ -150,11 +150,11 @@ public class Zombie : MonoBehaviour {
         if (died)
             return;
         var hitY = collision.contacts[0].point.y - transform.position.y;
-        var rb = collision.collider.GetComponentInParent<Rigidbody2D>();
+        var hitBody = collision.collider.GetComponentInParent<Rigidbody2D>();
         // Hits from the Character and from bodies named with BongBay or Zombie never kill.
-        if (rb != null && rb.name != "Character" && !rb.name.Contains("BongBay") && !rb.name.Contains("Zombie"))
+        if (hitBody != null && hitBody.name != "Character" && !hitBody.name.Contains("BongBay") && !hitBody.name.Contains("Zombie"))
         {
-            var sqrVelo = Vector2.SqrMagnitude(rb.velocity);
+            var sqrVelo = Vector2.SqrMagnitude(hitBody.velocity);
             // Kill thresholds: squared speed over 2 (about 1.41 u/s) with contact 0.5 above the
             // origin, or over 5 (about 2.24 u/s) with contact 0.2 above.
             if ((sqrVelo > 2f && hitY > 0.5f) || (sqrVelo > 5f && hitY > 0.2f))                
