@@ -37,17 +37,15 @@ public class DauRongRoc : MonoBehaviour
     /// </summary>
     public void UpdateConnectItems()
     {
-        int i = 0;
         foreach(Rigidbody2D connectItem in connectedItems)
         {
-            i++;
             if (connectItem != null)
             {
                 mocXich = connectItem.GetComponent<MocXichPref>();
                 if (mocXich != null)
                 {
                     mocXich.dayNoiArray = new Transform[1];
-                    mocXich.isBrokeArray = new bool[1];;
+                    mocXich.isBrokeArray = new bool[1];
                     mocXich.dayNoiArray[0] = soiDayContainer;
                     mocXich.UpdateDayNoiByIndex(0);
                     // Set after the rope is wired so the hook's own Start does not rebuild its

@@ -53,8 +53,6 @@ public class RongRoc : MonoBehaviour {
 	/// </summary>
 	void UpdateVisual()
 	{
-		Sprite sprTrucRR = GameManager.GetSprite ("truc_rongroc");
-
 		foreach(SpriteRenderer oldRenderer in transStack1_Side.parent.GetComponentsInChildren<SpriteRenderer>())
 		{
 			GameObject.Destroy (oldRenderer);

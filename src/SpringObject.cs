@@ -89,9 +89,7 @@ public class SpringObject : MonoBehaviour {
             {
                 if (rigid2d.velocity.y <= 1f)
                 {
-                    float cheat_force = 0f;
-
-                    rigid2d.AddForce(Vector3.up * (force + cheat_force), ForceMode2D.Force);
+                    rigid2d.AddForce(Vector3.up * force, ForceMode2D.Force);
                     // Upward speed is floored at 4, so the launch happens even when the added
                     // force alone is weak.
                     if (rigid2d.velocity.y < 4f)

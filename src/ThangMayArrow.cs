@@ -27,7 +27,6 @@ public class ThangMayArrow : MonoBehaviour {
         // shorter than height gives none.
         size = (int)(distance / height);
 
-        float duratorPart = 0.8f / size;
         for (int i = 0; i < size; i++)
         {
             var arrow = GameObject.Instantiate(tileArrow);
